@@ -58,7 +58,7 @@ namespace TeltaTro.RasterEngine.OM
                 //  Get the mapper windows
                 foreach (TeltaTro.Types.IWindowInfo item in MiApplication.MiApp.Windows)
                 {
-                    if (item.IsDocumentWindow && item.WindowType == TeltaTro.Types.WindowType.wtMap)
+                    if (item.IsDocumentWindow && item.WindowType == TeltaTro.Types.WindowType.Mapper)
                     {
                         var mapWindow = new MiWindow(item);
                         tableUtility.AddNewTableList(mapWindow.AssociatedLayers.Select(v => v.LayerName));
@@ -190,7 +190,7 @@ namespace TeltaTro.RasterEngine.OM
         {
             try
             {
-                Debug.WriteLine("Number of Windows :" + MiUtility.Instance.WindowList.Count);
+                Debug.WriteLine("Number of Windows :" + MiUtility.Instance.WindowList.Count());
                 foreach (MiWindow window in MiUtility.Instance.WindowList)
                 {
                     foreach (IMiLayer layer in window.AssociatedLayers)

@@ -576,8 +576,8 @@ namespace TeltaTro.RasterEngine.OM
 
                         found = int.TryParse(EvalMapBasicCommand(displayLayerTypecmd), out layerType);
                          
-                        if (found && (layerType == (int)LayerInfoLayerType.LAYER_INFO_TYPE_IMAGE
-                                      || layerType== (int)LayerInfoLayerType.LAYER_INFO_TYPE_GRID))
+                        if (found && (layerType == (int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_IMAGE
+                                      || layerType== (int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_GRID))
                         {
                             {
                                 string layernamecmd = String.Format("LayerInfo({0},{1}, {2})",

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
+using SelectionChangedEventArgs = TeltaTro.Types.SelectionChangedEventArgs;
 
 namespace TeltaTro.RasterEngine.OM
 {
@@ -65,7 +66,7 @@ namespace TeltaTro.RasterEngine.OM
             PrintWindowInfo(e);
             var mapperUtility = new MapperUtility();
             //If mapper window is not avaliable add to list
-            if (e.IsDocumentWindow && e.WindowType == WindowType.Map && !mapperUtility.IsMiWindowExist(e.WindowId))
+            if (e.IsDocumentWindow && e.WindowType == WindowType.Mapper && !mapperUtility.IsMiWindowExist(e.WindowId))
             {
                 mapperUtility.AddMapperWindow(e);
             }
@@ -78,7 +79,7 @@ namespace TeltaTro.RasterEngine.OM
         {
             PrintWindowInfo(e);
             var mapperUtility = new MapperUtility();
-            if (e.IsDocumentWindow && e.WindowType == WindowType.Map && _isPrevEventLayerSelection)
+            if (e.IsDocumentWindow && e.WindowType == WindowType.Mapper && _isPrevEventLayerSelection)
             {
                 mapperUtility.UpdateMapperWindowForLayerAdd(e.WindowId);
             }
@@ -102,7 +103,7 @@ namespace TeltaTro.RasterEngine.OM
         private void MiAppEvents_WindowClosed(object sender, IWindowInfo e)
         {
             var mapperUtility = new MapperUtility();
-            if (e.IsDocumentWindow && e.WindowType == WindowType.Map && mapperUtility.IsMiWindowExist(e.WindowId))
+            if (e.IsDocumentWindow && e.WindowType == WindowType.Mapper && mapperUtility.IsMiWindowExist(e.WindowId))
             {
                 mapperUtility.RemoveMapperWindow(e.WindowId);
             }
@@ -315,7 +316,7 @@ namespace TeltaTro.RasterEngine.OM
                 #region info
                 Debug.WriteLine("--------------------PrintWindowInfo----------------");
                 Debug.WriteLine($@"Type : {windowInfo.WindowType}");
-                Debug.WriteLine($@"Title : {windowInfo.Title}");
+                Debug.WriteLine($@"Title : {windowInfo.Caption}");
                 Debug.WriteLine($@"IsDocWindow : {windowInfo.IsDocumentWindow}");
                 Debug.WriteLine($@"WindowID : {windowInfo.WindowId}");
                 Debug.WriteLine(@"---------------------------------------------------");

@@ -362,7 +362,7 @@ namespace TeltaTro.RasterEngine.OM
 
         #region ObjSelectionChangeEvent
 
-        public event EventHandler<MiObjectSelectionChangeEventArgs> MiObjSelectionChangeEvent;
+        public event EventHandler<MiObjSelChangeEventArgs> MiObjSelectionChangeEvent;
 
         public int GetMiObjSelectionChangeEventCounter
         {
@@ -372,7 +372,7 @@ namespace TeltaTro.RasterEngine.OM
             }
         }
 
-        public void OnObjectSelectionEvent(MiObjectSelectionChangeEventArgs e)
+        public void OnObjectSelectionEvent(MiObjSelChangeEventArgs e)
         {
             var handler = MiObjSelectionChangeEvent;
             if (handler != null)
