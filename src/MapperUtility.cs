@@ -130,7 +130,12 @@ namespace TeltaTro.RasterEngine.OM
                 {
                     var layerToRemove = currentWindow.AssociatedLayers.FirstOrDefault(v => v.LayerNumber == layerId);
                     if (layerToRemove != null)
+                    {
                         currentWindow.AssociatedLayers.Remove(layerToRemove);
+                        // The host renumbers the layers after the removed one.
+                        foreach (var layer in currentWindow.AssociatedLayers.Where(v => v.LayerNumber > layerId))
+                            layer.LayerNumber--;
+                    }
                 }
             }
             catch (Exception)

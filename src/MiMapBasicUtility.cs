@@ -54,10 +54,12 @@ namespace TeltaTro.RasterEngine.OM
                 try
                 {
                     //--retrieve the Key
-                    RegistryKey rasterKey = Registry.LocalMachine.OpenSubKey("Software\\TeltaTro\\TeltaTro\\Raster\\400", false);
-                    if (rasterKey != null)
+                    using (RegistryKey rasterKey = Registry.LocalMachine.OpenSubKey("Software\\TeltaTro\\TeltaTro\\Raster\\400", false))
                     {
-                        debugIsOn = (int)rasterKey.GetValue("EnableMapbasicLogging", 0) != 0;
+                        if (rasterKey != null)
+                        {
+                            debugIsOn = (int)rasterKey.GetValue("EnableMapbasicLogging", 0) != 0;
+                        }
                     }
                 }
                 catch { }
@@ -188,9 +190,9 @@ namespace TeltaTro.RasterEngine.OM
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                //gulp
+                MiApplication.ExceptionUtility.DisplayMessage(ex);
             }
         }
         /// <summary>
@@ -474,8 +476,7 @@ namespace TeltaTro.RasterEngine.OM
                                                         (int)MapBasicEnums.LAYER_INFO_ATTRIBUTE.LAYER_INFO_TYPE);
 
                 return (int.TryParse(EvalMapBasicCommand(evalMapbasicCommand), out temp)
-                        && (temp == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_THEMATIC)
-                            || temp == 1));
+                        && temp == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_THEMATIC));
             }
         }
 

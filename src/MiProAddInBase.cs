@@ -181,7 +181,7 @@ namespace TeltaTro.RasterEngine.OM
                                 if (!string.IsNullOrWhiteSpace(point))
                                 {
                                     var xy = point.Split(new[] { '#' });
-                                    sb = sb.Append(xy[0] + xy[1]);
+                                    sb = sb.Append(xy[0] + "#" + xy[1] + "|");
                                 }
                             }
                         }

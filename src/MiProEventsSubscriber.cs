@@ -220,7 +220,7 @@ namespace TeltaTro.RasterEngine.OM
                 {
                     ApplicationCommands.Paste.Execute(null, focusedObject);
                 }
-                else if (System.Windows.Input.Key.U == e.Key &&
+                else if (System.Windows.Input.Key.Z == e.Key &&
                     (Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl) ||
                      Keyboard.IsKeyDown(System.Windows.Input.Key.RightCtrl)))
                 {
@@ -258,7 +258,7 @@ namespace TeltaTro.RasterEngine.OM
                 }
                 else if (System.Windows.Input.Key.Tab == e.Key)
                 {
-                    var traversalRequest = new TraversalRequest(Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) ? FocusNavigationDirection.Previous : FocusNavigationDirection.Next);
+                    var traversalRequest = new TraversalRequest(Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) || Keyboard.IsKeyDown(System.Windows.Input.Key.RightShift) ? FocusNavigationDirection.Previous : FocusNavigationDirection.Next);
                     var uiElement = Keyboard.FocusedElement as UIElement;
                     if (uiElement != null)
                     {

@@ -199,7 +199,7 @@ namespace TeltaTro.RasterEngine.OM
 
         public void Close(bool bInteractive = false)
         {
-            WindowInfo?.Close(false);
+            WindowInfo?.Close(bInteractive);
         }
 
         #region MiWindow Members

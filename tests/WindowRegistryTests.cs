@@ -47,7 +47,14 @@ namespace TeltaTro.RasterEngine.OM.Tests
             Assert.Equal(new[] { "1 Rivers", "2 Roads" }, Layers(Window));
 
             Host.Raise("LayerUpdated", new LayerEventArgs { EventType = LayerEventTypes.Remove, WindowInfo = map, LayerNumber = 0 });
-            Assert.Equal(new[] { "2 Roads" }, Layers(Window));
+            Assert.Equal(new[] { "1 Roads" }, Layers(Window));
+
+            MapLayers(3, "Roads", "Dem", "Rivers");
+            Host.Raise("LayerUpdated", new LayerEventArgs { EventType = LayerEventTypes.Add, WindowInfo = map, LayerNumber = 2 });
+            Host.Raise("LayerUpdated", new LayerEventArgs { EventType = LayerEventTypes.Remove, WindowInfo = map, LayerNumber = 1 });
+            Assert.Equal(new[] { "1 Roads", "2 Rivers" }, Layers(Window));
+            Host.Raise("LayerUpdated", new LayerEventArgs { EventType = LayerEventTypes.Remove, WindowInfo = map, LayerNumber = 1 });
+            Assert.Equal(new[] { "1 Roads" }, Layers(Window));
         }
 
         [Fact]
