@@ -26,8 +26,8 @@ namespace TeltaTro.RasterEngine.OM
         IList<ColumnDetail> Columns { get; }
 
       
-        double GetTableHeight(string cordinateSystem);
-        double GetTableWidth(string cordinateSystem);
+        double GetTableHeight(string coordinateSystem);
+        double GetTableWidth(string coordinateSystem);
         string CoOrdinateName { get; }
         string CoordsysClause { get; }
         string UnitName { get; }

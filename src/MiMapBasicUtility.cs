@@ -153,7 +153,7 @@ namespace TeltaTro.RasterEngine.OM
         {
             try
             {
-                string tabFileName = ConverttoTab(fileName);
+                string tabFileName = ConvertToTab(fileName);
 
                 String openCmd = "Open Table \"" + tabFileName + "\"";
                 string tableName = string.Empty;
@@ -304,13 +304,13 @@ namespace TeltaTro.RasterEngine.OM
         public static List<Point> InteractiveCrossSectionPolyLinePoints()
         {
             List<Point> polyLinePoints = new List<Point>();
-            string currentCommand = MiMapBasicUtility.EvalMapBasicCommand("SessionInfo(1)");
+            string sessionCoordsys = MiMapBasicUtility.EvalMapBasicCommand("SessionInfo(1)");
             MiMapBasicUtility.ExecuteMapBasicCommand("Dim aPline as object");
             MiMapBasicUtility.ExecuteMapBasicCommand("aPline = commandInfo(1)");
-            string str = MiMapBasicUtility.EvalMapBasicCommand("str$(aPline)");
+            string objectType = MiMapBasicUtility.EvalMapBasicCommand("str$(aPline)");
 
             MiMapBasicUtility.ExecuteMapBasicCommand("Run Command \"Set Coordsys Window FrontWindow()\"");
-            if (str == "Polyline")
+            if (objectType == "Polyline")
             {
                 int nodeCount = 0;
                 if (int.TryParse(MiMapBasicUtility.EvalMapBasicCommand(string.Format("ObjectInfo (aPline, {0})", 22)), out nodeCount))
@@ -326,7 +326,7 @@ namespace TeltaTro.RasterEngine.OM
                     }
                 }
             }
-            MiMapBasicUtility.ExecuteMapBasicCommand(string.Format("Set {0}", currentCommand));
+            MiMapBasicUtility.ExecuteMapBasicCommand(string.Format("Set {0}", sessionCoordsys));
             return polyLinePoints;
         }
 
@@ -336,7 +336,7 @@ namespace TeltaTro.RasterEngine.OM
         /// <returns>Dictionary <MapBasicEnum, string></returns>
         public Dictionary<string, string> ShowLineStyleDialog(string selectedPen)
         {
-            string annotationSettingTextBoxStyle = EvalMapBasicCommand("CurrentPen()");
+            string currentPen = EvalMapBasicCommand("CurrentPen()");
 
             if (!string.IsNullOrEmpty(selectedPen))
             {
@@ -369,7 +369,7 @@ namespace TeltaTro.RasterEngine.OM
             attributeValue = EvalMapBasicCommand(cmd);
             dict.Add(MapBasicEnums.PEN_STYLE_ATTRIBUTES.PEN_INTERLEAVED.ToString(), attributeValue);
 
-            MiApplication.MiApp.RunMapBasicCommand("Set Style " + annotationSettingTextBoxStyle, true);
+            MiApplication.MiApp.RunMapBasicCommand("Set Style " + currentPen, true);
             return dict;
         }
 
@@ -440,16 +440,16 @@ namespace TeltaTro.RasterEngine.OM
         /// <returns>Current layer.</returns>
         public static bool IsLayerThematic(int layerNumber)
         {
-            string inputWindowhandle1 = GetFrontWindowId;
-            int temp;
-            if (inputWindowhandle1 == "0")
+            string frontWindowId = GetFrontWindowId;
+            int layerType;
+            if (frontWindowId == "0")
             {
                 return false;
             }
 
             {
                 String mbCommandStr = String.Format("WindowInfo({0}, {1})",
-                                                    inputWindowhandle1,
+                                                    frontWindowId,
                                                     (int)WIN_INFO_TYPE.WIN_INFO_TYPE);
                 if (int.Parse(EvalMapBasicCommand(mbCommandStr)) != ((int)WIN_TYPE.WIN_MAPPER))
                 {
@@ -458,25 +458,25 @@ namespace TeltaTro.RasterEngine.OM
             }
 
             {
-                var evalmapThematiCommand = String.Format("LayerListInfo({0},{1},{2})",
-                                                       inputWindowhandle1,
+                var layerListInfoCommand = String.Format("LayerListInfo({0},{1},{2})",
+                                                       frontWindowId,
                                                        layerNumber,
                                                        1);
-                var isvalidLayer = EvalMapBasicCommand(evalmapThematiCommand);
-                if (isvalidLayer == null
-                    || int.Parse(isvalidLayer) == 1)
+                var layerListType = EvalMapBasicCommand(layerListInfoCommand);
+                if (layerListType == null
+                    || int.Parse(layerListType) == 1)
                 {
                     return true;
                 }
             }
             {
-                var evalMapbasicCommand = String.Format("LayerInfo({0},{1}, {2})",
-                                                        inputWindowhandle1,
+                var layerTypeCommand = String.Format("LayerInfo({0},{1}, {2})",
+                                                        frontWindowId,
                                                         layerNumber,
                                                         (int)MapBasicEnums.LAYER_INFO_ATTRIBUTE.LAYER_INFO_TYPE);
 
-                return (int.TryParse(EvalMapBasicCommand(evalMapbasicCommand), out temp)
-                        && temp == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_THEMATIC));
+                return (int.TryParse(EvalMapBasicCommand(layerTypeCommand), out layerType)
+                        && layerType == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_THEMATIC));
             }
         }
 
@@ -522,23 +522,23 @@ namespace TeltaTro.RasterEngine.OM
             return gridLayers;
         }
 
-        public string[] GetGridLayers(string mapperLayerId, bool filterVisible, bool isCellValue)
+        public string[] GetGridLayers(string mapperWindowId, bool filterVisible, bool isCellValue)
         {
             List<string> listofGridLayers = new List<string>();
-            if (mapperLayerId == "0")
+            if (mapperWindowId == "0")
             {
                 return listofGridLayers.ToArray();
             }
             
             {
-                string teltaTroMBCommand = GetMapperInfo(int.Parse(mapperLayerId),
+                string layerCountReply = GetMapperInfo(int.Parse(mapperWindowId),
                                                        MapBasicEnums.MAPPER_INFO_ATTRIBUTE.MAPPER_INFO_LAYERS);
 
-                if (string.IsNullOrEmpty(teltaTroMBCommand))
+                if (string.IsNullOrEmpty(layerCountReply))
                 {
                     return null;
                 }
-                int layerCount = int.Parse(teltaTroMBCommand);
+                int layerCount = int.Parse(layerCountReply);
                 #region find grid layers
 
                 string layerName = string.Empty;
@@ -551,12 +551,12 @@ namespace TeltaTro.RasterEngine.OM
                     //--otherwise it will defult to visible anyway.
                     if (filterVisible)
                     {
-                        string queryaskCmbd = String.Format("LayerInfo({0},{1}, {2})",
-                                                            mapperLayerId,
+                        string visibilityCmd = String.Format("LayerInfo({0},{1}, {2})",
+                                                            mapperWindowId,
                                                             layerIdx,
                                                             9);
 
-                        found = int.TryParse(EvalMapBasicCommand(queryaskCmbd), out layerType);
+                        found = int.TryParse(EvalMapBasicCommand(visibilityCmd), out layerType);
                     }
                     else
                     {
@@ -571,7 +571,7 @@ namespace TeltaTro.RasterEngine.OM
                     else
                     {
                         string displayLayerTypecmd = String.Format("LayerInfo({0},{1}, {2})",
-                                                                    mapperLayerId,
+                                                                    mapperWindowId,
                                                                     layerIdx,
                                                                     (int)MapBasicEnums.LAYER_INFO_ATTRIBUTE.LAYER_INFO_TYPE);
 
@@ -582,17 +582,17 @@ namespace TeltaTro.RasterEngine.OM
                         {
                             {
                                 string layernamecmd = String.Format("LayerInfo({0},{1}, {2})",
-                                                                    mapperLayerId,
+                                                                    mapperWindowId,
                                                                     layerIdx,
                                                                     (int)MapBasicEnums.LAYER_INFO_ATTRIBUTE.LAYER_INFO_NAME);
                                 layerName = EvalMapBasicCommand(layernamecmd);
                             }
 
                             {
-                                string RasterTableTypeCmd = String.Format("TableInfo({0},{1})",
+                                string seamlessTableCmd = String.Format("TableInfo({0},{1})",
                                                                     layerName,
                                                                     24);
-                                if (EvalMapBasicCommand(RasterTableTypeCmd).ToLower().Equals("t"))
+                                if (EvalMapBasicCommand(seamlessTableCmd).ToLower().Equals("t"))
                                 {
                                     continue;
                                 }
@@ -663,7 +663,7 @@ namespace TeltaTro.RasterEngine.OM
         public string[] GetClickedCoordinates()
         {
             //Store the current coordsys setting
-            string outputClickedCoordinates = EvalMapBasicCommand("SessionInfo(1)");
+            string sessionCoordsys = EvalMapBasicCommand("SessionInfo(1)");
 
             ExecuteMapBasicCommand("Run Command \"Set Coordsys Window FrontWindow()\"");
 
@@ -677,7 +677,7 @@ namespace TeltaTro.RasterEngine.OM
             returnCoordinates[1] = EvalMapBasicCommand(commandInfo2);
 
             //Restore the coordsys setting
-            ExecuteMapBasicCommand(string.Format("Set {0}", outputClickedCoordinates));
+            ExecuteMapBasicCommand(string.Format("Set {0}", sessionCoordsys));
 
             return returnCoordinates;
         }
@@ -912,10 +912,10 @@ namespace TeltaTro.RasterEngine.OM
             {
                 if (taskWnd != null)
                 {
-                    var mi_task_window = MiApplication.MiApp.Windows.FirstOrDefault(x => x.WindowId == taskWnd.WindowId);
-                    if (mi_task_window != null)
+                    var miTaskWindow = MiApplication.MiApp.Windows.FirstOrDefault(x => x.WindowId == taskWnd.WindowId);
+                    if (miTaskWindow != null)
                     {
-                        var isVisible = mi_task_window.Visible;
+                        var isVisible = miTaskWindow.Visible;
                     }
                 }
             }
@@ -934,7 +934,7 @@ namespace TeltaTro.RasterEngine.OM
         /// <Remarks>Raster files without tab not taken into account</Remarks>
         /// <returns>the tab file name</returns>
         [HandleProcessCorruptedStateExceptions]
-        private static String ConverttoTab(string filename)
+        private static String ConvertToTab(string filename)
         {
             string tabFile;
             try

@@ -92,10 +92,10 @@ namespace TeltaTro.RasterEngine.OM
             _isPrevEventLayerSelection = false;
             if (e.DeactivatedWinInfo != null)
             {
-                var dectivatedWindow = MiProAddInBase.AddInWindowInfoList.FirstOrDefault(v => v.WindowId == e.DeactivatedWinInfo.WindowId);
-                if (dectivatedWindow != null)
+                var deactivatedWindow = MiProAddInBase.AddInWindowInfoList.FirstOrDefault(v => v.WindowId == e.DeactivatedWinInfo.WindowId);
+                if (deactivatedWindow != null)
                 {
-                    dectivatedWindow.IsActive = false;
+                    deactivatedWindow.IsActive = false;
                 }
             }
         }

@@ -61,25 +61,25 @@ namespace TeltaTro.RasterEngine.OM
                       .Select(n => new ColumnDetail(ColumnInfo(n, 1), (ColumnType)ParseInt(ColumnInfo(n, 3))))
                       .ToList();
 
-        public double GetTableWidth(string cordinateSystem)
+        public double GetTableWidth(string coordinateSystem)
         {
-            var bounds = GetBounds(cordinateSystem);
+            var bounds = GetBounds(coordinateSystem);
             return bounds[2] - bounds[0];
         }
 
-        public double GetTableHeight(string cordinateSystem)
+        public double GetTableHeight(string coordinateSystem)
         {
-            var bounds = GetBounds(cordinateSystem);
+            var bounds = GetBounds(coordinateSystem);
             return bounds[3] - bounds[1];
         }
 
         /// <summary>
         /// Min x, min y, max x and max y in the given coordsys; the session's coordsys is set back
         /// </summary>
-        private double[] GetBounds(string cordinateSystem)
+        private double[] GetBounds(string coordinateSystem)
         {
             var sessionCoordsys = MiMapBasicUtility.EvalMapBasicCommand("SessionInfo(1)");
-            MiMapBasicUtility.ExecuteMapBasicCommand($"Set {cordinateSystem}");
+            MiMapBasicUtility.ExecuteMapBasicCommand($"Set {coordinateSystem}");
             var bounds = new[] { 20, 21, 22, 23 }.Select(n => double.Parse(TableInfo(n), CultureInfo.InvariantCulture)).ToArray();
             MiMapBasicUtility.ExecuteMapBasicCommand($"Set {sessionCoordsys}");
             return bounds;

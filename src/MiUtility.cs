@@ -51,22 +51,21 @@ namespace TeltaTro.RasterEngine.OM
             var wi = windowInfo.WindowId;
           
             // get teltatro layer count and loop
-            var temp = MiMapBasicUtility.EvalMapBasicCommand("MapperInfo(" + wi + ",9)");
+            var layerCountReply = MiMapBasicUtility.EvalMapBasicCommand("MapperInfo(" + wi + ",9)");
             // Stays 0 if the reply can't be parsed, so the loop is skipped and an empty list is
             // returned.
             var layercount = 0; //the count
             try
             {
-                 layercount = Int32.Parse(temp);
+                 layercount = Int32.Parse(layerCountReply);
             }
             catch (Exception e)
             {
             }
             for (var lc = 1; lc <= layercount; lc++)
             {
-                var misl = new MiMapBasicUtility();
-                var ltyoe = misl.FindLayerType(wi.ToString(), lc);
-                if (ltyoe == "0" || ltyoe == "2" || ltyoe == "4")
+                var layerType = new MiMapBasicUtility().FindLayerType(wi.ToString(), lc);
+                if (layerType == "0" || layerType == "2" || layerType == "4")
                 {
                     // add table
                     var table = new MiTable(wi, lc);

@@ -51,21 +51,21 @@ namespace TeltaTro.RasterEngine.OM
 
         public void FindAndAddAllTables()
         {
-            var ntables = MiMapBasicUtility.EvalMapBasicCommand($"NumTables()");     // no of tables open
+            var tableCountReply = MiMapBasicUtility.EvalMapBasicCommand("NumTables()");     // no of tables open
             // A reply that isn't a number parses as 0, so nothing is added.
-            int.TryParse(ntables, out var ntablecnt);
+            int.TryParse(tableCountReply, out var tableCount);
             // loop through tables
-            for (var tableo = 1; tableo <= ntablecnt; tableo++)
+            for (var tableNumber = 1; tableNumber <= tableCount; tableNumber++)
             {
-                var atablealias = MiMapBasicUtility.EvalMapBasicCommand($@"TableInfo({tableo}, {1} )");
-                if (!string.IsNullOrEmpty(atablealias))
+                var tableAlias = MiMapBasicUtility.EvalMapBasicCommand($"TableInfo({tableNumber}, 1)");
+                if (!string.IsNullOrEmpty(tableAlias))
                 {
-                    var atabletype = MiMapBasicUtility.EvalMapBasicCommand($@"TableInfo({tableo}, {3} )");
+                    var tableTypeReply = MiMapBasicUtility.EvalMapBasicCommand($"TableInfo({tableNumber}, 3)");
                     // A type reply that doesn't parse becomes 0, which isn't QueryResult, so that
                     // table is still added.
-                    int.TryParse(atabletype, out var itabletype);
-                    if (itabletype != (int)TableType.QueryResult)  // cant add query result tables
-                        AddNewTable(atablealias);
+                    int.TryParse(tableTypeReply, out var tableType);
+                    if (tableType != (int)TableType.QueryResult)  // cant add query result tables
+                        AddNewTable(tableAlias);
                 }
             }
         }
@@ -79,8 +79,8 @@ namespace TeltaTro.RasterEngine.OM
                 MiUtility.Instance.TableList.FirstOrDefault(v => v.TableFileName == filename && v.IsVectorTable);
             if (mitable != null)
             {
-                var count = string.Format($"TableInfo({mitable.TableAlias}, 9)");
-                if (MiApplication.MiApp.EvalMapBasicCommand(count) == "T")
+                var isEditedCommand = $"TableInfo({mitable.TableAlias}, 9)";
+                if (MiApplication.MiApp.EvalMapBasicCommand(isEditedCommand) == "T")
                     ret = true;
             }
 
