@@ -203,7 +203,6 @@ namespace TeltaTro.RasterEngine.OM
                         Debug.WriteLine("layer associated Is : " + layer.LayerName);
                     }
                 }
-                var window1 = MiUtility.Instance.CurrentActiveWindow;
             }
             catch (Exception)
             {

@@ -80,7 +80,7 @@ namespace TeltaTro.RasterEngine.OM
                 {
                     if (_printProDebugMessage)
                     {
-                        string debugMessage = "Print \"Debug Eval:  " + cmd.Replace(Convert.ToChar(34).ToString(), Convert.ToChar(34).ToString() + Convert.ToChar(34).ToString()) + "\"";
+                        string debugMessage = "Print \"Debug Eval:  " + cmd.Replace("\"", "\"\"") + "\"";
 
                         if (MiApplication.MiApp != null)
                         {
@@ -112,7 +112,7 @@ namespace TeltaTro.RasterEngine.OM
                 {
                     if (_printProDebugMessage)
                     {
-                        string debugMessage = "Print \"Debug Exec:  " + cmd.Replace(Convert.ToChar(34).ToString(), Convert.ToChar(34).ToString() + Convert.ToChar(34).ToString()) + "\"";
+                        string debugMessage = "Print \"Debug Exec:  " + cmd.Replace("\"", "\"\"") + "\"";
                         MiApplication.MiApp.RunMapBasicCommand(debugMessage, true);
                     }
                     MiApplication.MiApp.RunMapBasicCommand(cmd, _printProDebugMessage);
@@ -260,8 +260,7 @@ namespace TeltaTro.RasterEngine.OM
             get
             {
                 {
-                    String windowFunCmd = String.Format("FrontWindow()");
-                    return EvalMapBasicCommand(windowFunCmd);
+                    return EvalMapBasicCommand("FrontWindow()");
                 }
             }
         }
@@ -904,8 +903,6 @@ namespace TeltaTro.RasterEngine.OM
             MiApplication.LogEvent(string.Format(MISenseMessages.MISenseMessage_OpPerformed, OperationName), null);
             
 
-            var row = MiUtility.Instance.WindowList.Any(x => x != null
-                                                    && x.WindowType == TeltaTro.Types.WindowType.TaskWindow);
             var taskWnd = MiUtility.Instance.WindowList.FirstOrDefault(x => x != null
                                                     && x.WindowType == TeltaTro.Types.WindowType.TaskWindow);
             try
@@ -942,8 +939,6 @@ namespace TeltaTro.RasterEngine.OM
                 tabFile = Path.ChangeExtension(filename, ".tab");
                 if (!File.Exists(tabFile))
                 {
-                    tabFile = Path.ChangeExtension(filename, ".tab");
-
                     ExecuteMapBasicCommand(String.Format("Register Table \"{0}\" type raster interactive into \"{1}\"", filename, tabFile));
                 }
             }

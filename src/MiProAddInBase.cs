@@ -181,7 +181,7 @@ namespace TeltaTro.RasterEngine.OM
                                 if (!string.IsNullOrWhiteSpace(point))
                                 {
                                     var xy = point.Split(new[] { '#' });
-                                    sb = sb.Append(xy[0] + "#" + xy[1] + "|");
+                                    sb.Append(xy[0] + "#" + xy[1] + "|");
                                 }
                             }
                         }
@@ -197,7 +197,7 @@ namespace TeltaTro.RasterEngine.OM
                 var e = new MiObjSelChangeEventArgs(selectionType)
                 {
                     SelectedObjIndex = id,
-                    ObjectType = (MapBasicEnums.OBJ_INFO_TYPE)Enum.ToObject(typeof(MapBasicEnums.OBJ_INFO_TYPE), objType),
+                    ObjectType = (MapBasicEnums.OBJ_INFO_TYPE)objType,
                     SelectedObjInfo = selectedObjInfo,
                     IsObjSelectionInvalid = sb.ToString().Contains(TeltaTro.RasterEngine.UI.Resources.Strings.ResourceManager.GetString("MB_4"))
                 };

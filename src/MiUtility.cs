@@ -309,7 +309,7 @@ namespace TeltaTro.RasterEngine.OM
                 {
                     // Snapshot of the ids of windows outside the "Tools" and "Maps" groups; only
                     // these are closed on the host.
-                    var wndIds = _windowList.Where(v => (v.WindowGroup != "Tools" && v.WindowGroup != "Maps")).ToList().Select(v => v.WindowId).ToList();
+                    var wndIds = _windowList.Where(v => (v.WindowGroup != "Tools" && v.WindowGroup != "Maps")).Select(v => v.WindowId).ToList();
                     //wnd list could be modified so cant do foreach
                     var len = wndIds.Count();
                     for (var wndcnt=0; wndcnt<len;wndcnt++)
