@@ -51,7 +51,7 @@ namespace TeltaTro.RasterEngine.OM
             var wi = windowInfo.WindowId;
           
             // get teltatro layer count and loop
-            var layerCountReply = MiMapBasicUtility.EvalMapBasicCommand("MapperInfo(" + wi + ",9)");
+            var layerCountReply = MiMapBasicUtility.EvalMapBasicCommand("MapperInfo(" + wi + "," + (int)MapBasicEnums.MAPPER_INFO_ATTRIBUTE.MAPPER_INFO_LAYERS + ")");
             // Stays 0 if the reply can't be parsed, so the loop is skipped and an empty list is
             // returned.
             var layercount = 0; //the count
