@@ -65,7 +65,9 @@ namespace TeltaTro.RasterEngine.OM
             for (var lc = 1; lc <= layercount; lc++)
             {
                 var layerType = new MiMapBasicUtility().FindLayerType(wi.ToString(), lc);
-                if (layerType == "0" || layerType == "2" || layerType == "4")
+                if (layerType == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_NORMAL).ToString()
+                    || layerType == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_IMAGE).ToString()
+                    || layerType == ((int)MapBasicEnums.LAYER_INFO_TYPE.LAYER_INFO_TYPE_GRID).ToString())
                 {
                     // add table
                     var table = new MiTable(wi, lc);
